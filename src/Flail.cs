@@ -104,7 +104,6 @@ public class Flail : MonoBehaviour {
 			if(!shield.activeSelf)
 			{
 				carMat = carMatNormal;
-				m_ScoreMultiplier = false;
 
 				PlayFlailSizeToNormalSound();
 
@@ -126,6 +125,7 @@ public class Flail : MonoBehaviour {
 		if(m_BoostTimeLeft_Rounded <= 0f && shield.activeSelf)
 		{
 			carMat.color = normalColor;
+			m_ScoreMultiplier = false;
 			// The flail is reset to 0.8 scale, which drops any growth gained from power-ups.
 			transform.localScale = new Vector3(.8f, .8f, .8f);
 			
