@@ -117,7 +117,8 @@ public static class Program
 				parts.Add(name + " " + GameObject.Find(name).transform.localScale.x.ToString("F2"));
 		string[] shown = { "gameOver1", "timeoverText", "quadClose", "moneyMultiplier", "creditCanvas", "menuCanvas" };
 		parts.Add("shown: " + string.Join(" ", shown.Where(name => GameObject.Find(name) != null)));
-		parts.Add("view " + Camera.main.fieldOfView + " camera " + Camera.main.transform.position);
+		Vector3 eye = Camera.main.transform.position;
+		parts.Add("view " + Camera.main.fieldOfView + " camera " + string.Format("({0:F2}, {1:F2}, {2:F2})", eye.x, eye.y, eye.z));
 		parts.Add("time scale " + Time.timeScale + " | objects " + Engine.objects.Count);
 		foreach (AudioSource a in live.Select(o => o.GetComponent<AudioSource>()).Where(a => a != null))
 			parts.Add(a.gameObject.name + " sound " + (a.lastPlayed == null ? "-" : a.lastPlayed.name) + (a.isPlaying ? " playing" : ""));
