@@ -45,17 +45,11 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Sends a message to every script on an active object that has a method of that name.</summary>
+		/// <summary>Sends a message to every script on the object that has a method of that name.</summary>
 		public static void Send(GameObject target, string message, object argument = null)
 		{
-			if (target == null || !target.activeSelf || !objects.Contains(target))
-				return;
 			foreach (Component c in target.components.ToList())
-			{
-				MethodInfo m = c is MonoBehaviour ? c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
-				if (m != null)
-					m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { argument });
-			}
+				Send(c, message, argument);
 		}
 
 		/// <summary>One frame of a fixed 0.02 s; physics is where the host delivers collisions and triggers.</summary>
@@ -79,7 +73,7 @@ namespace UnityEngine
 			foreach (Component c in Live())
 				Send(c, "Update");
 			foreach (Routine r in routines.ToList())
-				if (r.nextFrame <= frame && Time.time >= r.until && objects.Contains(r.owner.gameObject))
+				if (r.nextFrame <= frame && Time.time >= r.until)
 					Resume(r);
 			foreach (GameObject go in destroying)
 				objects.Remove(go);
@@ -97,15 +91,15 @@ namespace UnityEngine
 
 		static IEnumerable<Component> Live()
 		{
-			return objects.ToList().SelectMany(o => o.components.ToList()).Where(c => objects.Contains(c.gameObject));
+			return objects.ToList().SelectMany(o => o.components.ToList());
 		}
 
-		static void Send(Component c, string message)
+		/// <summary>Reaches private methods by name, as the engine's messages do; inactive objects get none.</summary>
+		static void Send(Component c, string message, object argument = null)
 		{
-			if (!c.gameObject.activeSelf || !(c is MonoBehaviour))
-				return;
-			MethodInfo m = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
-			m?.Invoke(c, null);
+			MethodInfo m = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (m != null && c is MonoBehaviour && c.gameObject.activeSelf)
+				m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { argument });
 		}
 
 		internal static void Resume(Routine r)
