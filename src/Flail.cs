@@ -120,9 +120,9 @@ public class Flail : MonoBehaviour {
 			}
 		}
 		
-		// This checks the rounded value from the last frame with time left. The boost ends once
-		// less than 0.05 s remained, for example 0.04 rounds to 0.
-		if(m_BoostTimeLeft_Rounded <= 0f && shield.activeSelf)
+		// This checks the raw time, so the boost ends once it has run out and does not start
+		// again in the next frame.
+		if(m_BoostTimeLeft_NotRounded <= 0f && shield.activeSelf)
 		{
 			carMat.color = normalColor;
 			m_ScoreMultiplier = false;

@@ -124,9 +124,9 @@ public class Score : MonoBehaviour
             startTimeLimit = true;
         }
 
-        // Checks the rounded value, which is set before the decrement, so the round ends a frame
-        // after the raw time falls to zero.
-        if (m_timeLimitRounded <= 0)
+        // Checks the raw value, so the round ends a frame after it falls to zero; the rounded one is
+        // set before the decrement and can stay above zero.
+        if (m_timeLimitNotRounded <= 0)
         {
             m_playerScript.timeOver = true;
             timeoverText.SetActive(true);

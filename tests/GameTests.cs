@@ -140,6 +140,18 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ALongLastFrameStillEndsTheRoundAndTheBoost()
+	{
+		Play("scene01", "hold Up 1", "enter PowerUp_Boost");
+		Get<Score>("Canvas").m_timeLimitNotRounded = 0.08f;
+		Get<Flail>("Flail").m_BoostTimeLeft_NotRounded = 0.08f;
+		Time.timeScale = 5; // frames of 0.1 s
+		Do("wait 3");
+		Assert.True(Shown("timeoverText"));
+		Assert.False(Shown("Shield") || Get<Flail>("Flail").m_ScoreMultiplier);
+	}
+
+	[Fact]
 	public void FlailOnATreeHidesItLeavesTenPiecesShakesBigAndSometimesDropsAPowerUp()
 	{
 		Play("scene01", "hit flail Tree");
