@@ -147,7 +147,11 @@ public class Score : MonoBehaviour
         }
         if (m_timeLimitNotRounded > 10)
         {
-            StopPlaying();
+            // Stops only the warning, so that the start sound plays on the same source.
+            if (m_AudioSource.clip == m_timeRunningOut)
+            {
+                StopPlaying();
+            }
             timeText.material.SetColor("_Color", Color.white);
             timeText1.material.SetColor("_Color", Color.white);
         }

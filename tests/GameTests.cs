@@ -102,6 +102,7 @@ public class GameTests
 		Assert.True(Get<Rigidbody>("Flail").isKinematic);
 		Do("hold Up 1");
 		Assert.False(Get<Rigidbody>("Flail").isKinematic);
+		Assert.True(Get<AudioSource>("Canvas").isPlaying);
 		Assert.Equal("normalMusic", Played("Main Camera"));
 		Assert.Equal(new Vector3(), Get<Transform>("Player").position);
 		Do("hold Up 1");
@@ -316,7 +317,7 @@ public class GameTests
 	[Fact]
 	public void TheWarningSoundsOnlyUnderTenSecondsAndAnAddedSecondStopsIt()
 	{
-		Play("scene01", "hold Up 1");
+		Play("scene01", "hold Up 1", "wait 50");
 		Score score = Get<Score>("Canvas");
 		score.m_timeLimitNotRounded = 10.5f;
 		Do("wait 10");
