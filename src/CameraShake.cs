@@ -22,15 +22,16 @@ public class CameraShake : MonoBehaviour {
 				);
 
 			m_shake_power -= m_shake_decay; //Reseteaza shake treptat
+			if (m_shake_power <= 0f) transform.rotation = m_originalRot;
 		}
 	}
 
 	public void Shake()
 	{
-		// The origin is taken at the time of the call. A new shake during a running one starts
-		// from the jittered pose.
+		// The rotation is taken only when no shake is running, so a new shake during a running
+		// one keeps the pose that the end of the shake restores.
 		m_originalPos = transform.position;
-		m_originalRot = transform.rotation;
+		if (m_shake_power <= 0f) m_originalRot = transform.rotation;
 		m_shake_power = 0.015f;
 		m_shake_decay = 0.001f;
 	}
@@ -38,7 +39,7 @@ public class CameraShake : MonoBehaviour {
 	public void ShakeSmall()
 	{
 		m_originalPos = transform.position;
-		m_originalRot = transform.rotation;
+		if (m_shake_power <= 0f) m_originalRot = transform.rotation;
 		m_shake_power = 0.0025f;
 		m_shake_decay = 0.001f;
 	}
@@ -46,7 +47,7 @@ public class CameraShake : MonoBehaviour {
 	public void ShakeBig()
 	{
 		m_originalPos = transform.position;
-		m_originalRot = transform.rotation;
+		if (m_shake_power <= 0f) m_originalRot = transform.rotation;
 		m_shake_power = 0.0225f;
 		m_shake_decay = 0.001f;
 	}
@@ -54,7 +55,7 @@ public class CameraShake : MonoBehaviour {
 	public void ShakeBiggest()
 	{
 		m_originalPos = transform.position;
-		m_originalRot = transform.rotation;
+		if (m_shake_power <= 0f) m_originalRot = transform.rotation;
 		m_shake_power = 0.045f;
 		m_shake_decay = 0.001f;
 	}

@@ -111,9 +111,8 @@ public class Score : MonoBehaviour
             m_mainCam.PlayNormalMusic();
             PlayStartSound();
         }
-        // Stays true after the first press, so both coroutines are started again every frame for
-        // the rest of the round.
-        if (UpArrowIsPressed)
+        // Runs once, in the frame of the first press, as startTimeLimit is set at its end.
+        if (UpArrowIsPressed && !startTimeLimit)
         {
             startXText1.SetActive(false);
             startXText2.SetActive(false);
