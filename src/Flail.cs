@@ -309,6 +309,12 @@ public class Flail : MonoBehaviour {
 		StartCoroutine(PauseFX (pauseTime));
 	}
 
+	void OnDestroy()
+	{
+		// A level loaded during a pause ends PauseFX before it restores the time scale.
+		Time.timeScale = 1;
+	}
+
 	public IEnumerator PauseFX(float pauseTime)
 	{
 		// A hit during a running pause gets no new pause, and the pauses do not stack.

@@ -256,6 +256,7 @@ public class GameTests
 		Assert.Equal("scene01", Engine.scene);
 		Assert.Equal(0, Get<Score>("Canvas").money);
 		Assert.False(Shown("gameOver1"));
+		Assert.Equal(1f, Time.timeScale);
 		Do("hold Escape 1", "wait 1");
 		Assert.Equal("$750", Get<Text>("highScoreText").text);
 	}

@@ -31,6 +31,8 @@ namespace UnityEngine
 		/// <summary>Clears the scene and has the host build the named one.</summary>
 		public static void Load(string name)
 		{
+			foreach (GameObject go in objects.ToList())
+				Send(go, "OnDestroy");
 			objects.Clear();
 			routines.Clear();
 			destroying.Clear();
