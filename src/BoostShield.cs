@@ -97,7 +97,7 @@ public class BoostShield : MonoBehaviour {
 			
 			// Emit adds a burst of 25 dollar particles at once on top of what the prefab spawns on
 			// its own.
-			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity) as GameObject;
+			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			// Each building gives the same score and adds one second of time, whatever its tag.
@@ -129,7 +129,7 @@ public class BoostShield : MonoBehaviour {
 			
 			PlayBuildingExplosionSound ();
 			
-			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity) as GameObject;
+			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			scoreText.AddScore("Building");
@@ -158,7 +158,7 @@ public class BoostShield : MonoBehaviour {
 			
 			PlayBuildingExplosionSound ();
 			
-			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity) as GameObject;
+			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			scoreText.AddScore("Building");
@@ -187,7 +187,7 @@ public class BoostShield : MonoBehaviour {
 			
 			PlayBuildingExplosionSound ();
 			
-			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity) as GameObject;
+			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			scoreText.AddScore("Building");

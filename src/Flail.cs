@@ -194,7 +194,7 @@ public class Flail : MonoBehaviour {
 			PlayBuildingExplosionSound ();
 			
 			m_sounds.PlayCoinSound();
-			GameObject part = Instantiate (m_dollarParticle, m_colPos.position, Quaternion.identity) as GameObject;
+			GameObject part = Instantiate (m_dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			m_scores.AddScore("Building");
@@ -226,7 +226,7 @@ public class Flail : MonoBehaviour {
 			PlayBuildingExplosionSound ();
 			
 			m_sounds.PlayCoinSound();
-			GameObject part = Instantiate (m_dollarParticle, m_colPos.position, Quaternion.identity) as GameObject;
+			GameObject part = Instantiate (m_dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			m_scores.AddScore("Building");
@@ -256,7 +256,7 @@ public class Flail : MonoBehaviour {
 			PlayBuildingExplosionSound ();
 			
 			m_sounds.PlayCoinSound();
-			GameObject part = Instantiate (m_dollarParticle, m_colPos.position, Quaternion.identity) as GameObject;
+			GameObject part = Instantiate (m_dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			m_scores.AddScore("Building");
@@ -286,7 +286,7 @@ public class Flail : MonoBehaviour {
 			PlayBuildingExplosionSound ();
 			
 			m_sounds.PlayCoinSound();
-			GameObject part = Instantiate (m_dollarParticle, m_colPos.position, Quaternion.identity) as GameObject;
+			GameObject part = Instantiate (m_dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			m_scores.AddScore("Building");

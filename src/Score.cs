@@ -98,8 +98,7 @@ public class Score : MonoBehaviour
 
     public void AddTime(float time)
     {
-        float newTime = time;
-        m_timeLimitNotRounded += newTime;
+        m_timeLimitNotRounded += time;
     }
 
     void Update()
