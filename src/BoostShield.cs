@@ -7,7 +7,7 @@ public class BoostShield : MonoBehaviour {
 	private CameraPlayer camScript;
 	private Score scoreScript;
 	private Sounds m_sounds;
-	private Score scoreText;
+	private Score m_score;
 	private CameraShake m_camShake;
 	private Flail m_Flail;
 
@@ -38,7 +38,7 @@ public class BoostShield : MonoBehaviour {
 	void Start()
 	{
 		m_Flail = GameObject.Find ("Flail").GetComponent <Flail> ();
-		scoreText = GameObject.Find ("Canvas").GetComponent <Score> ();
+		m_score = GameObject.Find ("Canvas").GetComponent <Score> ();
 		m_camShake = GameObject.Find ("Main Camera").GetComponent <CameraShake> ();
 		m_sounds = GameObject.Find ("SoundEffects").GetComponent <Sounds> ();
 		m_AudioSource = GetComponent <AudioSource> ();
@@ -101,8 +101,8 @@ public class BoostShield : MonoBehaviour {
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
 			// Each building gives the same score and adds one second of time, whatever its tag.
-			scoreText.AddScore("Building");
-			scoreText.AddTime(1f);
+			m_score.AddScore("Building");
+			m_score.AddTime(1f);
 			
 			for(int i = 0; i < 25; i++)
 			{
@@ -132,8 +132,8 @@ public class BoostShield : MonoBehaviour {
 			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
-			scoreText.AddScore("Building");
-			scoreText.AddTime(1f);
+			m_score.AddScore("Building");
+			m_score.AddTime(1f);
 			
 			for(int i = 0; i < 25; i++)
 			{
@@ -161,8 +161,8 @@ public class BoostShield : MonoBehaviour {
 			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
-			scoreText.AddScore("Building");
-			scoreText.AddTime(1f);
+			m_score.AddScore("Building");
+			m_score.AddTime(1f);
 			
 			for(int i = 0; i < 25; i++)
 			{
@@ -190,8 +190,8 @@ public class BoostShield : MonoBehaviour {
 			GameObject part = Instantiate (dollarParticle, m_colPos.position, Quaternion.identity);
 			part.GetComponent<ParticleSystem>().Emit(25);
 			
-			scoreText.AddScore("Building");
-			scoreText.AddTime(1f);
+			m_score.AddScore("Building");
+			m_score.AddTime(1f);
 			
 			for(int i = 0; i < 10; i++)
 			{

@@ -10,7 +10,7 @@ public class Score : MonoBehaviour
 {
     public int money;
 
-    private Vector3 vec;
+    private Vector3 startTextTargetScale;
     public bool startTimeLimit;
     public bool vehicleIsDestroyed;
     public bool UpArrowIsPressed;
@@ -58,7 +58,7 @@ public class Score : MonoBehaviour
         UpArrowIsPressed = false;
         startTimeLimit = false;
         ResetAlpha();
-        vec = new Vector3(1.25f, 1.25f, 1);
+        startTextTargetScale = new Vector3(1.25f, 1.25f, 1);
         scoreText.text = "Money: \r\n" + "$" + 0;
         scoreText2.text = "Money: \r\n" + "$" + 0;
         timeText.text = "Time: \r\n";
@@ -173,8 +173,8 @@ public class Score : MonoBehaviour
             RectTransform rt = startText.gameObject.GetComponent<RectTransform>();
             RectTransform rt1 = startText1.gameObject.GetComponent<RectTransform>();
             // Lerps a small fraction per frame toward 1.25 scale, giving a slow ease-out growth.
-            startText.transform.localScale = Vector3.Lerp(rt.localScale, vec, speed * Time.deltaTime);
-            startText1.transform.localScale = Vector3.Lerp(rt1.localScale, vec, speed * Time.deltaTime);
+            startText.transform.localScale = Vector3.Lerp(rt.localScale, startTextTargetScale, speed * Time.deltaTime);
+            startText1.transform.localScale = Vector3.Lerp(rt1.localScale, startTextTargetScale, speed * Time.deltaTime);
         }
     }
 
